@@ -61,11 +61,11 @@ namespace GaspowerMOD
                 20.Seconds(),
                 DestroyReason.UsedAsFuel,
                 ImmutableArray.Create(
-                    AnimationParams.Loop((150).Percent())
+                    AnimationParams.Loop(150.Percent())
                 ),
                 new ElectricityGeneratorFromProductProto.Gfx(
                     "Assets/Diesel_power_generation/GameObject.prefab",
-                    Mafi.Collections.ImmutableCollections.ImmutableArray<ParticlesParams>.Empty,
+                    ImmutableArray<ParticlesParams>.Empty,
                     "Assets/Base/Machines/PowerPlant/CombustionEngine/CombustionEngine_Sound.prefab",
                     registrator.GetCategoriesProtos(Ids.ToolbarCategories.Power_General),
                     "Assets/Diesel_power_generation/Gaspower.png")
