@@ -14,7 +14,7 @@ using Mafi.Core.Products;
 namespace GaspowerMOD
 {
     internal class GasGeneratorData : IModData
-{
+    {
         public void RegisterData(ProtoRegistrator registrator)
         {
             ProductProto electricity = registrator.PrototypesDb.GetOrThrow<ProductProto>(IdsCore.Products.Electricity);
