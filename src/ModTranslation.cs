@@ -127,7 +127,8 @@ namespace GaspowerMOD
 
         private static string Unescape(string s)
         {
-            return s.Replace("\\\"", "\"").Replace("\\\\", "\\").Replace("\\n", "\n").Replace("\\t", "\t");
+            // One pass over the escapes, so an escaped backslash stays a backslash, and \uXXXX is decoded.
+            return Regex.Unescape(s);
         }
     }
 }

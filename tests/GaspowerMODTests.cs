@@ -48,13 +48,13 @@ namespace GaspowerMOD.Tests
         public void RegistersGeneratorNamedInGameLanguage()
         {
             WriteTranslation("de.json", "{\"version\": 2, \"Gas generator\": \"Gasgenerator\", \"Burns fuel gas to generate"
-                + " electricity. Outputs clean water. No pollution.\": \"Verbrennt \\\"Brenngas\\\" zu Strom.\"}");
+                + " electricity. Outputs clean water. No pollution.\": \"Verbrennt \\\"Brenngas\\\" f\\u00fcr Strom\\\\netz.\"}");
             LocalizationManager.CurrentLangInfo = new LangInfo("de-DE");
 
             ElectricityGeneratorFromProductProto proto = Register(new GaspowerMOD(new ModManifest(m_folder)));
 
             Assert.Equal(("GasPower_GasGenerator__name", "Gasgenerator"), (proto.Strings.Name.Id, proto.Strings.Name.Text));
-            Assert.Equal(("GasPower_GasGenerator__desc", "Verbrennt \"Brenngas\" zu Strom."), (proto.Strings.Description.Id, proto.Strings.Description.Text));
+            Assert.Equal(("GasPower_GasGenerator__desc", "Verbrennt \"Brenngas\" für Strom\\netz."), (proto.Strings.Description.Id, proto.Strings.Description.Text));
             Assert.Equal((5000, 20), (proto.OutputPower.Kw, proto.CycleDuration.Seconds));
             Assert.Equal(("FuelGas", 6), (proto.FuelInput.Product.Id.Value, proto.FuelInput.Quantity));
             Assert.Equal(("Water", 8), (proto.Output.Product.Id.Value, proto.Output.Quantity));
